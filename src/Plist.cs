@@ -5,6 +5,7 @@ using System.Dynamic;
 using System.Xml;
 using System.Xml.Linq;
 using System.IO;
+using System.Globalization;
 
 namespace MainFrame.Service
 {
@@ -61,6 +62,9 @@ namespace MainFrame.Service
                         break;
 
                     case "real":
+                        items[key] = double.Parse(element.Value.Trim(), CultureInfo.InvariantCulture);
+                        break;
+
                     case "integer":
                         items[key] = int.Parse(element.Value.Trim());
                         break;
@@ -112,6 +116,8 @@ namespace MainFrame.Service
                     element.Add(new XElement("string", item.Value));
                 else if (item.Value is int)
                     element.Add(new XElement("integer", item.Value));
+                else if (item.Value is double)
+                    element.Add(new XElement("real", ((double)item.Value).ToString("R", CultureInfo.InvariantCulture)));
                 else if (item.Value is bool)
                     element.Add(new XElement(item.Value.ToString().ToLowerInvariant()));
                 else if (item.Value is DateTime)
