@@ -8,6 +8,7 @@ chmod 755 $SERVED
 head -c 3000 /dev/urandom > $SERVED/book.dpub
 python3 -m http.server 18080 --bind 127.0.0.1 --directory $SERVED > /dev/null 2>&1 &
 HTTP=$!
+mkdir -p /var/run/vsftpd/empty
 vsftpd -oanon_root=$SERVED tests/vsftpd.conf &
 FTP=$!
 trap "kill $HTTP $FTP" EXIT
