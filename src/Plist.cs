@@ -86,9 +86,9 @@ namespace MainFrame.Service
                         break;
 
                     case "array":
-                        // Every array entry must be a dict. Parsing is deferred, so a bad entry
-                        // throws only when the sequence is enumerated.
-                        items[key] = element.Elements().Select(n => new DynamicDictionary { Items = Parse(n) });
+                        // Every array entry must be a dict. The entries are parsed once, here, so
+                        // a bad entry throws while loading and changes to an entry are kept.
+                        items[key] = element.Elements().Select(n => new DynamicDictionary { Items = Parse(n) }).ToList();
                         break;
 
                     case "dict":
@@ -110,11 +110,14 @@ namespace MainFrame.Service
 
             foreach (var item in dict)
             {
+                if (item.Value == null)
+                    continue;
+
                 element.Add(new XElement("key", item.Key));
 
                 if (item.Value is string)
                     element.Add(new XElement("string", item.Value));
-                else if (item.Value is int)
+                else if (item.Value is int || item.Value is long)
                     element.Add(new XElement("integer", item.Value));
                 else if (item.Value is double)
                     element.Add(new XElement("real", ((double)item.Value).ToString("R", CultureInfo.InvariantCulture)));
