@@ -12,10 +12,7 @@ namespace MainFrame.Service
 
         public static int DownLoaddpub(string urlpath,string savefilepath)
         {
-            int downLoadResult = 0;
-            downLoadResult =Download(urlpath, savefilepath);
-
-            return downLoadResult;
+            return Download(urlpath, savefilepath);
         }
         public static long GetUrlFileSize(string URL)
         {
@@ -43,9 +40,8 @@ namespace MainFrame.Service
                 // ContentLength.
                 ftpWebRequest.Method = "SIZE";
                 ftpWebRequest.UseBinary = true;
-                FtpWebResponse FtpWebResponse1 = null;
                 //取得响应
-                FtpWebResponse1 = (FtpWebResponse)ftpWebRequest.GetResponse();
+                FtpWebResponse FtpWebResponse1 = (FtpWebResponse)ftpWebRequest.GetResponse();
                 Stream serverStream = FtpWebResponse1.GetResponseStream();
 
                 length = FtpWebResponse1.ContentLength; //获得下载文件的大小

@@ -21,23 +21,17 @@ namespace MainFrame.Service
 
         public static int RipPdfEnvInitial(string Pdfpath)
         {
-            int result =LoadRipPdf(Pdfpath);
-
-            return result;
+            return LoadRipPdf(Pdfpath);
         }
 
         public static int RenderPdf(string ImgPath,int Dpi,int nPageNum)
         {
-            int result =RenderPdfByPage(ImgPath, Dpi, nPageNum);
-
-            return result;
+            return RenderPdfByPage(ImgPath, Dpi, nPageNum);
         }
 
         public static int RipPdfEnvDestroy()
         {
-            int result = FreeRipPdf();
-
-            return result;
+            return FreeRipPdf();
         }
     }
 }
