@@ -22,16 +22,16 @@ namespace MainFrame.Service
 
             if (URL.ToLower().StartsWith("http://"))
             {
-                HttpWebRequest HttpWebRequest1 = (HttpWebRequest)WebRequest.Create(URL);
-                HttpWebRequest1.MaximumAutomaticRedirections = 4;
+                HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(URL);
+                httpWebRequest.MaximumAutomaticRedirections = 4;
                 // This limit is in kilobytes, so response headers may total up to 4 KB.
-                HttpWebRequest1.MaximumResponseHeadersLength = 4;
-                HttpWebRequest1.Credentials = CredentialCache.DefaultCredentials;
-                HttpWebResponse HttpWebResponse1 = (HttpWebResponse)HttpWebRequest1.GetResponse();
+                httpWebRequest.MaximumResponseHeadersLength = 4;
+                httpWebRequest.Credentials = CredentialCache.DefaultCredentials;
+                HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 // ContentLength is -1 when the server sends no Content-Length header, and that -1
                 // is returned as is.
-                length = HttpWebResponse1.ContentLength;
-                HttpWebResponse1.Close();
+                length = httpWebResponse.ContentLength;
+                httpWebResponse.Close();
             }
             else if (URL.ToLower().StartsWith("ftp://"))
             {
@@ -41,13 +41,13 @@ namespace MainFrame.Service
                 ftpWebRequest.Method = "SIZE";
                 ftpWebRequest.UseBinary = true;
                 //取得响应
-                FtpWebResponse FtpWebResponse1 = (FtpWebResponse)ftpWebRequest.GetResponse();
-                Stream serverStream = FtpWebResponse1.GetResponseStream();
+                FtpWebResponse ftpWebResponse = (FtpWebResponse)ftpWebRequest.GetResponse();
+                Stream serverStream = ftpWebResponse.GetResponseStream();
 
-                length = FtpWebResponse1.ContentLength; //获得下载文件的大小
+                length = ftpWebResponse.ContentLength; //获得下载文件的大小
 
                 serverStream.Close();
-                FtpWebResponse1.Close();
+                ftpWebResponse.Close();
             }
 
             return length;
