@@ -16,8 +16,6 @@ namespace MainFrame.Service
         }
         public static long GetUrlFileSize(string URL)
         {
-            string Name = URL.Substring(URL.LastIndexOf(".") + 1, URL.Length - URL.LastIndexOf(".") - 1);
-            string fileName = URL.Substring(URL.LastIndexOf("/") + 1, URL.Length - URL.LastIndexOf("/") - 1);
             long length = 0;
 
             if (URL.ToLower().StartsWith("http://"))
